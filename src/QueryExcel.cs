@@ -51,7 +51,7 @@ namespace Libs
 
 			// Column letters come from adding to 'A', so colStart 1 gives "A" and only
 			// single-letter columns up to "Z" are reachable.
-			int c = (int)'A' + colStart -1;
+			int c = 'A' + colStart -1;
 			string aux = string.Empty;
 			
 			Excel.Worksheet sheet = (Excel.Worksheet)this.app.Worksheets[1];
