@@ -57,14 +57,14 @@ namespace Libs
 
 		public bool CreateDatabase(string source)
 		{
-			string sourcePath = "provider=Microsoft.Jet.OLEDB.4.0;data source="+source;
+			string connectionString = "provider=Microsoft.Jet.OLEDB.4.0;data source="+source;
 
 			CatalogClass cat = new CatalogClass();
 			bool isCriado = false;
 
 			try
 			{
-				cat.Create(sourcePath);
+				cat.Create(connectionString);
 				isCriado = true;
 			}
 			catch{}
